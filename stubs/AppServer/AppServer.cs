@@ -16,7 +16,6 @@ namespace AppServer
     {
         private static readonly Dictionary<string, List<byte[]>> paquetes = new Dictionary<string, List<byte[]>>();
         private string usuario;
-        private string sesion;
         private object empresa;
 
         public static ServiceHost AbrirHost(int puerto)
@@ -148,8 +147,7 @@ namespace AppServer
                 return 1;
             }
             usuario = Convert.ToString(pDataIN[0]);
-            sesion = Guid.NewGuid().ToString();
-            pDataOUT = new object[] { usuario, sesion };
+            pDataOUT = new object[] { usuario, Guid.NewGuid().ToString() };
             pStError = "";
             return 0;
         }
