@@ -316,6 +316,7 @@ namespace KFdNeforBD
             // Saved for InicializaServer, which rebuilds the channel from these same values.
             g_valueA = valueA;
             g_valueB = valueB;
+            Dispose();
             com = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
         }
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
