@@ -450,10 +450,10 @@ namespace KFdNeforBD
         {
             try
             {
-                object[] iArrProgramaggg;
-                iArrProgramaggg = (object[])pArrPrograma;
+                object[] _pArrPrograma;
+                _pArrPrograma = (object[])pArrPrograma;
                 object[] pDataOUTT;
-                com.BuscarPathProgramaArreglo(iArrProgramaggg, pStParams, pStTipUsua, pStCodUsua, out pDataOUTT);
+                com.BuscarPathProgramaArreglo(_pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUTT);
                 pDataOUT = pDataOUTT;
             }
             catch (FaultException ex)
@@ -479,8 +479,7 @@ namespace KFdNeforBD
             {
                 object[] _pDataIN;
                 _pDataIN = (object[])pDataIN;
-                int temp = com.GenerarRMT(_pDataIN);
-                return temp;
+                return com.GenerarRMT(_pDataIN);
             }
             catch (FaultException ex)
             {
