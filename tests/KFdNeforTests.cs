@@ -66,7 +66,7 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J1_J2_ProgramLogin_devuelve_el_resultado_y_los_textos_del_servidor()
+        public void ProgramLogin_devuelve_el_resultado_y_los_textos_del_servidor()
         {
             object datos;
             string error;
@@ -77,57 +77,57 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J3_AS_GetRecords_envia_Params_como_arreglo_y_lo_vacia()
+        public void AS_GetRecords_envia_Params_como_arreglo_y_lo_vacia()
         {
             Login();
-            Aplicar("J3", "1;uno");
-            Aplicar("J3", "2;dos");
+            Aplicar("clientes", "1;uno");
+            Aplicar("clientes", "2;dos");
             int registros;
-            Assert.Equal("2;dos", Registros("J3", "dos", out registros));
+            Assert.Equal("2;dos", Registros("clientes", "dos", out registros));
             Assert.Equal(1, registros);
-            Assert.Equal("1;uno", Registros("J3", new object[] { "uno" }, out registros));
-            Assert.Equal("1;uno\n2;dos", Registros("J3", DBNull.Value, out registros));
+            Assert.Equal("1;uno", Registros("clientes", new object[] { "uno" }, out registros));
+            Assert.Equal("1;uno\n2;dos", Registros("clientes", DBNull.Value, out registros));
             Assert.Equal(2, registros);
         }
 
         [Fact]
-        public void J4_AS_ApplyUpdates_devuelve_DBNull()
+        public void AS_ApplyUpdates_devuelve_DBNull()
         {
             Login();
             int errores;
             object owner = null;
-            Assert.Equal(DBNull.Value, kfd.AS_ApplyUpdates("J4", new byte[] { 1 }, 0, out errores, ref owner));
+            Assert.Equal(DBNull.Value, kfd.AS_ApplyUpdates("pedidos", new byte[] { 1 }, 0, out errores, ref owner));
             Assert.Equal(0, errores);
         }
 
         [Fact]
-        public void J5_AS_DataRequest_envia_Null_como_texto_vacio()
+        public void AS_DataRequest_envia_Null_como_texto_vacio()
         {
             Login();
-            Assert.Equal("", kfd.AS_DataRequest("J5", DBNull.Value));
-            Assert.Equal("a,b", kfd.AS_DataRequest("J5", new object[] { "a", "b" }));
+            Assert.Equal("", kfd.AS_DataRequest("consultas", DBNull.Value));
+            Assert.Equal("a,b", kfd.AS_DataRequest("consultas", new object[] { "a", "b" }));
         }
 
         [Fact]
-        public void J6_J7_J8_J9_proveedores_parametros_filas_y_ejecucion()
+        public void Proveedores_parametros_filas_y_ejecucion()
         {
             Login();
-            Aplicar("J6", "x");
-            Aplicar("J6", "y");
-            Assert.Contains("J6", ((string)kfd.AS_GetProviderNames()).Split(','));
+            Aplicar("productos", "x");
+            Aplicar("productos", "y");
+            Assert.Contains("productos", ((string)kfd.AS_GetProviderNames()).Split(','));
             object owner = null;
-            Assert.Equal(2, kfd.AS_GetParams("J6", ref owner));
-            Assert.Equal("fila", kfd.AS_RowRequest("J6", "fila", 0, ref owner));
+            Assert.Equal(2, kfd.AS_GetParams("productos", ref owner));
+            Assert.Equal("fila", kfd.AS_RowRequest("productos", "fila", 0, ref owner));
             object parametros = null;
-            kfd.AS_Execute("J6", "borrar", ref parametros, ref owner);
+            kfd.AS_Execute("productos", "borrar", ref parametros, ref owner);
             Assert.Equal(2, owner);
-            Assert.Equal(0, kfd.AS_GetParams("J6", ref owner));
+            Assert.Equal(0, kfd.AS_GetParams("productos", ref owner));
             PerderConexion();
-            Assert.Throws<COMException>(() => kfd.AS_Execute("J6", "borrar", ref parametros, ref owner));
+            Assert.Throws<COMException>(() => kfd.AS_Execute("productos", "borrar", ref parametros, ref owner));
         }
 
         [Fact]
-        public void J10_Generic_envia_Null_como_texto_vacio()
+        public void Generic_envia_Null_como_texto_vacio()
         {
             Login();
             object salida;
@@ -136,7 +136,7 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J11_J12_J13_J14_fecha_salidas_rutas_y_RMT()
+        public void Fecha_salidas_rutas_y_RMT()
         {
             Login();
             Assert.InRange(kfd.BuscarFechaServidor(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
@@ -159,7 +159,7 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J15_J16_EjecutarSQL_con_la_empresa_asignada()
+        public void EjecutarSQL_con_la_empresa_asignada()
         {
             Login();
             kfd.AsignaEmpresa(new object[] { "EMP1" });
@@ -172,7 +172,7 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J17_EnvCorreo()
+        public void EnvCorreo()
         {
             Login();
             object salida;
@@ -184,13 +184,13 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J18_reconecta_e_inicia_sesion_de_nuevo()
+        public void Reconecta_e_inicia_sesion_de_nuevo()
         {
             Login();
-            Aplicar("J18", "1;uno");
+            Aplicar("facturas", "1;uno");
             PerderConexion();
             int registros;
-            Assert.Equal("1;uno", Registros("J18", DBNull.Value, out registros));
+            Assert.Equal("1;uno", Registros("facturas", DBNull.Value, out registros));
             PerderConexion();
             object salida;
             string error;
@@ -198,11 +198,11 @@ namespace KFdNeforBD.Tests
             object datos;
             Login("", out datos, out error);
             PerderConexion();
-            Assert.Equal("Falta el usuario", Assert.Throws<COMException>(() => Registros("J18", DBNull.Value, out registros)).Message);
+            Assert.Equal("Falta el usuario", Assert.Throws<COMException>(() => Registros("facturas", DBNull.Value, out registros)).Message);
         }
 
         [Fact]
-        public void J19_los_errores_llegan_como_COMException()
+        public void Los_errores_llegan_como_COMException()
         {
             Assert.Equal("No se ha iniciado sesión", Assert.Throws<COMException>(() => kfd.BuscarFechaServidor()).Message);
             Login();
@@ -218,7 +218,7 @@ namespace KFdNeforBD.Tests
         }
 
         [Fact]
-        public void J20_Dispose_libera_el_canal()
+        public void Dispose_libera_el_canal()
         {
             Login();
             PerderConexion();
